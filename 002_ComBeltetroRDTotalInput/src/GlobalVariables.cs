@@ -48,4 +48,46 @@ namespace Com.Beltetro.RD.TotalInput
 		}
 	
 	}
+
+	/// <summary>
+	/// Kind of a XML message, found by ClientX250Intelect.GetXMLType
+	/// </summary>
+	public enum XMLMessageType
+	{
+		Unknown,
+		Mouse,
+		Keyboard,
+		StartTransaction,
+		EndTransaction,
+		ActiveApplicationList,
+		Connected,
+		Disconnected,
+		ErrorMessage,
+		ServerShutdown
+	}
+
+	/// <summary>
+	/// One key, as KeyXMLWraper writes it in a KEYBOARD document
+	/// </summary>
+	public struct KeyInfo
+	{
+		public bool Shift;
+		public bool Alt;
+		public bool Control;
+		public string KeyCode;
+		public int CharInt;
+		public string Char;
+	}
+
+	/// <summary>
+	/// One pointer state, as MouseXMLWraper writes it in a MOUSE document
+	/// </summary>
+	public struct MouseInfo
+	{
+		public int AX;
+		public int AY;
+		public bool LeftButton;
+		public bool RightButton;
+		public int Scroll;
+	}
 }

@@ -7,6 +7,14 @@ namespace Com.Beltetro.RD.TotalInput
 {
     #region EventArgs
     /// <summary>
+    /// Kind of a session event
+    /// </summary>
+    public enum EventType
+    {
+        Received,
+        SessionShutDown
+    }
+    /// <summary>
     /// For Message Received
     /// </summary>
     public class ReceivedEventArgs : EventArgs
