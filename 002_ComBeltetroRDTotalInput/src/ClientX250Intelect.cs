@@ -80,8 +80,8 @@ namespace Com.Beltetro.RD.TotalInput
 					xmlmain.Flush();
 					if (xmlMainMemStream!=null) 
 					{
-						xmlMainMemStream.Position=0;
 						PrData.Add(XML_MESSAGE_TEXT,xmlMainMemStream.ToArray());
+						xmlMainMemStream.SetLength(0);
 					}
 				}
 				return PrData;
@@ -138,8 +138,8 @@ namespace Com.Beltetro.RD.TotalInput
 					xmlmain.Flush();
 					if (xmlMainMemStream!=null) 
 					{
-						xmlMainMemStream.Position=0;
 						PrData.Add(XML_MESSAGE_TEXT,xmlMainMemStream.ToArray());
+						xmlMainMemStream.SetLength(0);
 					}
 				}
 				return PrData;
@@ -179,7 +179,7 @@ namespace Com.Beltetro.RD.TotalInput
 				{
 					case XMLMessageType.StartTransaction:
 						TransactionStatusOUT.IsInTransaction =true;
-						TransactionStatusOUT.TransactionID=new Guid();
+						TransactionStatusOUT.TransactionID=Guid.NewGuid();
 						str=XML_START_TRANSACTION;
 						break;
 					case XMLMessageType.EndTransaction:
