@@ -59,9 +59,16 @@ public class FormTests
 		return Received.ToString();
 	}
 
-	static void WriteIni(int Port)
+	/// <summary>
+	/// Points \Config.ini at Port on this machine, opens the main window and connects.
+	/// </summary>
+	static frmMain Connect(int Port)
 	{
 		File.WriteAllText(Ini, "<NetInfo><SERVERPORT>" + Port + "</SERVERPORT><SERVERNAME>127.0.0.1</SERVERNAME></NetInfo>");
+		frmMain Main = new frmMain();
+		Main.Show();
+		Main.menuConnect.PerformClick();
+		return Main;
 	}
 
 	[Fact]
@@ -108,10 +115,7 @@ public class FormTests
 		string LogFolder = RLogTests.UseLogFolder();
 		TcpListener Server = new TcpListener(IPAddress.Loopback, 0);
 		Server.Start();
-		WriteIni(((IPEndPoint)Server.LocalEndpoint).Port);
-		frmMain Main = new frmMain();
-		Main.Show();
-		Main.menuConnect.PerformClick();
+		frmMain Main = Connect(((IPEndPoint)Server.LocalEndpoint).Port);
 		Assert.Equal("Disconnect", Main.menuConnect.Text);
 		Assert.Contains("Connected to 127.0.0.1", RLogTests.ReadLog(LogFolder));
 		TcpClient Client = Server.AcceptTcpClient();
@@ -157,10 +161,7 @@ public class FormTests
 	{
 		TcpListener Server = new TcpListener(IPAddress.Loopback, 0);
 		Server.Start();
-		WriteIni(((IPEndPoint)Server.LocalEndpoint).Port);
-		frmMain Main = new frmMain();
-		Main.Show();
-		Main.menuConnect.PerformClick();
+		frmMain Main = Connect(((IPEndPoint)Server.LocalEndpoint).Port);
 		Server.AcceptTcpClient().Close();
 		WaitFor(() => Main.menuConnect.Text == "Connect");
 		Assert.Equal("Not connected", Main.lblStatus.Text);
@@ -176,10 +177,7 @@ public class FormTests
 		Server.Start();
 		int Port = ((IPEndPoint)Server.LocalEndpoint).Port;
 		Server.Stop();
-		WriteIni(Port);
-		frmMain Main = new frmMain();
-		Main.Show();
-		Main.menuConnect.PerformClick();
+		frmMain Main = Connect(Port);
 		Assert.Equal("Not connected", Main.lblStatus.Text);
 		Assert.Equal("Connect", Main.menuConnect.Text);
 		Assert.Contains("Could not connect to 127.0.0.1:" + Port, RLogTests.ReadLog(LogFolder));
