@@ -92,8 +92,9 @@ namespace Com.Beltetro.RD.TotalInput
         {
             try
             {
-                // Reset first so a second StartClient call waits for its own connect result rather
-                // than the previous one.
+                // A second StartClient call closes the previous session, then resets the flag so it
+                // waits for its own connect result rather than the previous one.
+                StopClient();
                 ConnectionWait = false;
                 ClientSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
                 ClientSocket.BeginConnect(EndPointInfo, new AsyncCallback(OnClientConnect),
@@ -141,7 +142,7 @@ namespace Com.Beltetro.RD.TotalInput
             {
                 IsClientConnectedLocal = false;
                 ConnectionWait = true;
-                // do nothing
+                ((Socket)ar.AsyncState).Close();
             }
         }
         #endregion

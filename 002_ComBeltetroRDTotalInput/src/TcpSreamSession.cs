@@ -135,7 +135,8 @@ namespace Com.Beltetro.RD.TotalInput
             }
             catch
             {
-                // do nothing
+                // A failed receive ends the session as a close by the peer does.
+                if (OnStreamSReceivedEvent != null) OnStreamSReceivedEvent(this, new ReceivedEventArgs(EventType.SessionShutDown, String.Empty));
             }
         }
         /// <summary>
@@ -153,7 +154,9 @@ namespace Com.Beltetro.RD.TotalInput
             }
             catch
             {
-                // do nothing
+                // Shutdown throws once the peer has reset the connection; the socket is closed all the same.
+                if (socket != null) socket.Close();
+                socket = null;
             }
         }
         /// <summary>

@@ -145,8 +145,8 @@ namespace Com.Beltetro.RD.TotalInput
         }
         /// <summary>
         /// Writes \Config.ini at the device root, replacing any existing file. A reader must look
-        /// for SERVERPORT and SERVERNAME under NetInfo. Errors are swallowed, so OK still closes
-        /// the form when saving fails.
+        /// for SERVERPORT and SERVERNAME under NetInfo. An error is shown and passed on, so OK
+        /// leaves the form open when saving fails.
         /// </summary>
         private void WriteIni()
         {
@@ -163,7 +163,11 @@ namespace Com.Beltetro.RD.TotalInput
                 xmlini.Flush();
                 xmlini.Close();
             }
-            catch{}
+            catch(Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+                throw;
+            }
         }
 
         private void Cancel_Click(object sender, System.EventArgs e)
@@ -192,9 +196,9 @@ namespace Com.Beltetro.RD.TotalInput
             try
             {
                 // The result is discarded. The call only checks that the text is a whole number
-                // that fits in an Int32. Empty, non-numeric or overflowing text throws, which
+                // from 0 to 65535. Empty, non-numeric or out-of-range text throws, which
                 // shows the error and disables OK.
-                Convert.ToInt32(this.EdServerPort.Text);
+                Convert.ToUInt16(this.EdServerPort.Text);
                 this.PortError.Visible=false;
                 this.Ok.Enabled=true;
             }
