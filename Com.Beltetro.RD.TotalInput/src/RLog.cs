@@ -7,10 +7,6 @@ namespace Com.Beltetro.RD.TotalInput
 {
     public class RLog
     {
-        /// <summary>
-        /// This constant is never read; the default actually written comes from the ErrorCode
-        /// field.
-        /// </summary>
         const int ERROR_CODE_GENERAL = 1006; // ErroCode fixo para todos
 
         public RLog(string ApplicationName)
@@ -21,7 +17,7 @@ namespace Com.Beltetro.RD.TotalInput
         string LogName = "Application";  // Log padrão do Windows a ser usado
         string MachineName = ".";        // Maquina Local Registro de Entrada padrão
         string ApplicationName = "";
-        int ErrorCode = 1006;            // ErroCode padrão para erros gerais
+        int ErrorCode = ERROR_CODE_GENERAL; // ErroCode padrão para erros gerais
 
         public RLog(string MachineName, string ApplicationName)
         {
