@@ -59,22 +59,22 @@ namespace Com.Beltetro.RD.TotalInput
 				xmlMainMemStream = new MemoryStream(128);
 				// A null encoding makes the writer emit UTF-8.
 				xmlmain = new XmlTextWriter(xmlMainMemStream, null);
-				MouseInfo xml;
+				MouseInfo mouse;
 
 				ParsedData PrData = new ParsedData(XMLMessageType.Mouse) ;
 				ParsedValue PrDataTmp = null ;
 				for (int i=0;i<Data.Count;i++)
 				{
 					PrDataTmp = Data.GetItem(i);
-					xml = PrDataTmp.ValueMOUSEI ;
+					mouse = PrDataTmp.ValueMOUSEI ;
 					xmlmain.Formatting = Formatting.Indented;
 					xmlmain.WriteStartDocument();
 					xmlmain.WriteStartElement(XML_MOUSE);
-					xmlmain.WriteElementString(XML_MOUSE_X,xml.AX.ToString());
-					xmlmain.WriteElementString(XML_MOUSE_Y, xml.AY.ToString());
-					xmlmain.WriteElementString(XML_MOUSE_LEFT_BUTTON, xml.LeftButton.ToString());
-					xmlmain.WriteElementString(XML_MOUSE_RIGHT_BUTTON, xml.RightButton.ToString());
-					xmlmain.WriteElementString(XML_MOUSE_SCROLL, xml.Scroll.ToString());
+					xmlmain.WriteElementString(XML_MOUSE_X,mouse.AX.ToString());
+					xmlmain.WriteElementString(XML_MOUSE_Y, mouse.AY.ToString());
+					xmlmain.WriteElementString(XML_MOUSE_LEFT_BUTTON, mouse.LeftButton.ToString());
+					xmlmain.WriteElementString(XML_MOUSE_RIGHT_BUTTON, mouse.RightButton.ToString());
+					xmlmain.WriteElementString(XML_MOUSE_SCROLL, mouse.Scroll.ToString());
 					xmlmain.WriteEndElement();
 					xmlmain.WriteEndDocument();
 					xmlmain.Flush();
@@ -116,23 +116,23 @@ namespace Com.Beltetro.RD.TotalInput
 			{
 				xmlMainMemStream = new MemoryStream(128);
 				xmlmain = new XmlTextWriter(xmlMainMemStream, null);
-				KeyInfo xml;
+				KeyInfo key;
 
 				ParsedData PrData = new ParsedData(XMLMessageType.Keyboard) ;
 				ParsedValue PrDataTmp = null ;
 				for (int i=0;i<Data.Count;i++)
 				{
 					PrDataTmp = Data.GetItem(i);
-					xml = PrDataTmp.ValueKEYI ;
+					key = PrDataTmp.ValueKEYI ;
 					xmlmain.Formatting = Formatting.Indented;
 					xmlmain.WriteStartDocument();
 					xmlmain.WriteStartElement(XML_KEYBOARD);
-					xmlmain.WriteElementString(XML_SHIFT,xml.Shift.ToString());
-					xmlmain.WriteElementString(XML_ALT, xml.Alt.ToString());
-					xmlmain.WriteElementString(XML_CONTROL, xml.Control.ToString());
-					xmlmain.WriteElementString(XML_KEY_CODE, xml.KeyCode);
-					xmlmain.WriteElementString(XML_CHARINT, xml.CharInt.ToString());
-					xmlmain.WriteElementString(XML_CHAR, xml.Char);
+					xmlmain.WriteElementString(XML_SHIFT,key.Shift.ToString());
+					xmlmain.WriteElementString(XML_ALT, key.Alt.ToString());
+					xmlmain.WriteElementString(XML_CONTROL, key.Control.ToString());
+					xmlmain.WriteElementString(XML_KEY_CODE, key.KeyCode);
+					xmlmain.WriteElementString(XML_CHARINT, key.CharInt.ToString());
+					xmlmain.WriteElementString(XML_CHAR, key.Char);
 					xmlmain.WriteEndElement();
 					xmlmain.WriteEndDocument();
 					xmlmain.Flush();

@@ -27,7 +27,7 @@ namespace Com.Beltetro.RD.TotalInput
 		/// keep their defaults, so reading a field that doesn't match ValueType returns those
 		/// defaults rather than failing.
 		/// </summary>
-		string NameVale="";
+		string NameValue="";
 		string STRValue="";
 		int INTValue=0;
 		long LONGValue=0;
@@ -116,11 +116,11 @@ namespace Com.Beltetro.RD.TotalInput
 		{
 			get
 			{
-				return NameVale;
+				return NameValue;
 			}
 			set
 			{
-				NameVale=value;
+				NameValue=value;
 			}
 		}
 

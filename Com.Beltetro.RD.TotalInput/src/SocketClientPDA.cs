@@ -16,8 +16,8 @@ namespace Com.Beltetro.RD.TotalInput
         #region Event for received
         public event ServerSReceivedEvent OnReceivedEvent; //event for received
         #endregion
-        #region Receive Event Happend
-        public void ReveiceEventHappend(object sender, ReceivedEventArgs e)
+        #region Receive Event Happened
+        public void ReceiveEventHappened(object sender, ReceivedEventArgs e)
         {
             try
             {
@@ -128,7 +128,7 @@ namespace Com.Beltetro.RD.TotalInput
                     // The session must be created and started before ConnectionWait is set, so
                     // that when StartClient returns, receiving is already running.
                     ClientTSS = new TcpSreamSession(s);
-                    ClientTSS.OnStreamSReceivedEvent += new TcpSreamSession.StreamSReceivedEvent(ReveiceEventHappend);
+                    ClientTSS.OnStreamSReceivedEvent += new TcpSreamSession.StreamSReceivedEvent(ReceiveEventHappened);
                     ClientTSS.Start(); // Start listen
                     ConnectionWait = true;
                 }
