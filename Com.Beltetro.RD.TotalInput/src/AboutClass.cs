@@ -55,42 +55,42 @@ namespace Com.Beltetro.RD.TotalInput
             // 
             // label1
             // 
-            this.label1.Font = new System.Drawing.Font("Tahoma", (float)8, System.Drawing.FontStyle.Bold);
+            this.label1.Font = new System.Drawing.Font("Tahoma", 8F, System.Drawing.FontStyle.Bold);
             this.label1.Location = new System.Drawing.Point(8, 64);
             this.label1.Size = new System.Drawing.Size(224, 20);
             this.label1.Text = "Total Input for Pocket PC";
             // 
             // label2
             // 
-            this.label2.Font = new System.Drawing.Font("Tahoma", (float)8, System.Drawing.FontStyle.Bold);
+            this.label2.Font = new System.Drawing.Font("Tahoma", 8F, System.Drawing.FontStyle.Bold);
             this.label2.Location = new System.Drawing.Point(8, 88);
             this.label2.Size = new System.Drawing.Size(224, 20);
             this.label2.Text = "Versoin 1.0";
             // 
             // label3
             // 
-            this.label3.Font = new System.Drawing.Font("Tahoma", (float)8, System.Drawing.FontStyle.Bold);
+            this.label3.Font = new System.Drawing.Font("Tahoma", 8F, System.Drawing.FontStyle.Bold);
             this.label3.Location = new System.Drawing.Point(8, 112);
             this.label3.Size = new System.Drawing.Size(224, 20);
             this.label3.Text = "Copyright © 2003  All rights reserved";
             // 
             // label4
             // 
-            this.label4.Font = new System.Drawing.Font("Tahoma", (float)8, System.Drawing.FontStyle.Bold);
+            this.label4.Font = new System.Drawing.Font("Tahoma", 8F, System.Drawing.FontStyle.Bold);
             this.label4.Location = new System.Drawing.Point(8, 136);
             this.label4.Size = new System.Drawing.Size(224, 20);
             this.label4.Text = "Beltetro Information Technology Inc.";
             // 
             // btnAboutOK
             // 
-            this.btnAboutOK.Font = new System.Drawing.Font("Times New Roman", (float)10, System.Drawing.FontStyle.Regular);
+            this.btnAboutOK.Font = new System.Drawing.Font("Times New Roman", 10F, System.Drawing.FontStyle.Regular);
             this.btnAboutOK.Location = new System.Drawing.Point(80, 232);
             this.btnAboutOK.Text = "OK";
             this.btnAboutOK.Click += new System.EventHandler(this.btnAboutOK_Click);
             // 
             // label5
             // 
-            this.label5.Font = new System.Drawing.Font("Tahoma", (float)8, System.Drawing.FontStyle.Bold);
+            this.label5.Font = new System.Drawing.Font("Tahoma", 8F, System.Drawing.FontStyle.Bold);
             this.label5.Location = new System.Drawing.Point(8, 160);
             this.label5.Size = new System.Drawing.Size(224, 16);
             this.label5.Text = "www.beltetro.example";

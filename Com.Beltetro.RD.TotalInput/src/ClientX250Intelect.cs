@@ -62,11 +62,9 @@ namespace Com.Beltetro.RD.TotalInput
 				MouseInfo mouse;
 
 				ParsedData PrData = new ParsedData(XMLMessageType.Mouse) ;
-				ParsedValue PrDataTmp = null ;
 				for (int i=0;i<Data.Count;i++)
 				{
-					PrDataTmp = Data.GetItem(i);
-					mouse = PrDataTmp.ValueMOUSEI ;
+					mouse = Data.GetItem(i).ValueMOUSEI ;
 					xmlmain.Formatting = Formatting.Indented;
 					xmlmain.WriteStartDocument();
 					xmlmain.WriteStartElement(XML_MOUSE);
@@ -119,11 +117,9 @@ namespace Com.Beltetro.RD.TotalInput
 				KeyInfo key;
 
 				ParsedData PrData = new ParsedData(XMLMessageType.Keyboard) ;
-				ParsedValue PrDataTmp = null ;
 				for (int i=0;i<Data.Count;i++)
 				{
-					PrDataTmp = Data.GetItem(i);
-					key = PrDataTmp.ValueKEYI ;
+					key = Data.GetItem(i).ValueKEYI ;
 					xmlmain.Formatting = Formatting.Indented;
 					xmlmain.WriteStartDocument();
 					xmlmain.WriteStartElement(XML_KEYBOARD);
@@ -172,7 +168,6 @@ namespace Com.Beltetro.RD.TotalInput
 			{
 				xmlMainMemStream = new MemoryStream(128);
 				xmlmain = new XmlTextWriter(xmlMainMemStream, null);
-				ParsedData Clientxml = new ParsedData(Data);
 				string str="";
 
 				switch(Data)

@@ -28,8 +28,7 @@ namespace Com.Beltetro.RD.TotalInput
 		/// <returns>The index of item</returns>
 		public int Add( string Name,KeyInfo Value ) 
 		{
-			ParsedValue PV = new ParsedValue(Name ,Value);
-			PrivateValues.Add(PV); 
+			PrivateValues.Add(new ParsedValue(Name ,Value)); 
 			// The index of the new entry. For example, the third Add on an empty list returns 2.
 			return PrivateValues.Count-1; 
 		}
@@ -40,8 +39,7 @@ namespace Com.Beltetro.RD.TotalInput
 		/// <returns>The index of item</returns>
 		public int Add( string Name,MouseInfo Value ) 
 		{
-			ParsedValue PV = new ParsedValue(Name ,Value);
-			PrivateValues.Add(PV); 
+			PrivateValues.Add(new ParsedValue(Name ,Value)); 
 			return PrivateValues.Count-1; 
 		}
 		
@@ -51,8 +49,7 @@ namespace Com.Beltetro.RD.TotalInput
 		/// <returns>The index of item</returns>
 		public int Add( string Name,byte[] Value ) 
 		{
-			ParsedValue PV = new ParsedValue(Name ,Value);
-			PrivateValues.Add(PV); 
+			PrivateValues.Add(new ParsedValue(Name ,Value)); 
 			return PrivateValues.Count-1; 
 		}
 				
@@ -62,8 +59,7 @@ namespace Com.Beltetro.RD.TotalInput
 		/// <returns>The index of added value</returns>
 		public int Add(string Name,string Value) 
 		{
-			ParsedValue PV = new ParsedValue(Name ,Value);
-			PrivateValues.Add(PV); 
+			PrivateValues.Add(new ParsedValue(Name ,Value)); 
 			return PrivateValues.Count-1; 
 		}
 		/// <summary>
@@ -72,8 +68,7 @@ namespace Com.Beltetro.RD.TotalInput
 		/// <returns>The index of added value</returns>
 		public int Add(string Name,int Value) 
 		{
-			ParsedValue PV = new ParsedValue(Name ,Value);
-			PrivateValues.Add(PV); 
+			PrivateValues.Add(new ParsedValue(Name ,Value)); 
 			return PrivateValues.Count-1; 
 		}
 		
@@ -83,8 +78,7 @@ namespace Com.Beltetro.RD.TotalInput
 		/// <returns>The index of added value</returns>
 		public int Add(string Name,long Value) 
 		{
-			ParsedValue PV = new ParsedValue(Name ,Value);
-			PrivateValues.Add(PV); 
+			PrivateValues.Add(new ParsedValue(Name ,Value)); 
 			return PrivateValues.Count-1; 
 		}
 		
@@ -94,8 +88,7 @@ namespace Com.Beltetro.RD.TotalInput
 		/// <returns>The index of added value</returns>
 		public int Add(string Name,bool Value) 
 		{
-			ParsedValue PV = new ParsedValue(Name ,Value);
-			PrivateValues.Add(PV); 
+			PrivateValues.Add(new ParsedValue(Name ,Value)); 
 			return PrivateValues.Count-1; 
 		}
 

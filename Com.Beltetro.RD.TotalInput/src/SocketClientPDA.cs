@@ -195,8 +195,7 @@ namespace Com.Beltetro.RD.TotalInput
             {
                 if (IsClientConnectedLocal)
                 {
-                    TcpSreamSession SessionTemp = Session;
-                    SessionTemp.SendMessage(MessageText);
+                    Session.SendMessage(MessageText);
                 }
             }
             catch

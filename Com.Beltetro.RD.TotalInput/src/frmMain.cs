@@ -84,7 +84,7 @@ namespace Com.Beltetro.RD.TotalInput
             // 
             // lblStatus
             // 
-            this.lblStatus.Font = new System.Drawing.Font("Tahoma", (float)8, System.Drawing.FontStyle.Bold);
+            this.lblStatus.Font = new System.Drawing.Font("Tahoma", 8F, System.Drawing.FontStyle.Bold);
             this.lblStatus.Location = new System.Drawing.Point(4, 4);
             this.lblStatus.Size = new System.Drawing.Size(232, 16);
             this.lblStatus.Text = "Not connected";
@@ -256,7 +256,7 @@ namespace Com.Beltetro.RD.TotalInput
             Key.Alt = LastKey.Alt;
             Key.Control = LastKey.Control;
             Key.KeyCode = LastKey.KeyCode.ToString();
-            Key.CharInt = (int)e.KeyChar;
+            Key.CharInt = e.KeyChar;
             Key.Char = e.KeyChar.ToString();
             ParsedData Data = new ParsedData(XMLMessageType.Keyboard);
             Data.Add(GlobalVariables.XML_KEYBOARD, Key);

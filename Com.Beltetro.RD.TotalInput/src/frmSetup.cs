@@ -65,7 +65,7 @@ namespace Com.Beltetro.RD.TotalInput
             // 
             // PortError
             // 
-            this.PortError.Font = new System.Drawing.Font("Times New Roman", (float)9, System.Drawing.FontStyle.Regular);
+            this.PortError.Font = new System.Drawing.Font("Times New Roman", 9F, System.Drawing.FontStyle.Regular);
             this.PortError.ForeColor = System.Drawing.Color.Red;
             this.PortError.Location = new System.Drawing.Point(116, 112);
             this.PortError.Size = new System.Drawing.Size(112, 27);
@@ -74,14 +74,14 @@ namespace Com.Beltetro.RD.TotalInput
             // 
             // label2
             // 
-            this.label2.Font = new System.Drawing.Font("Times New Roman", (float)9, System.Drawing.FontStyle.Regular);
+            this.label2.Font = new System.Drawing.Font("Times New Roman", 9F, System.Drawing.FontStyle.Regular);
             this.label2.Location = new System.Drawing.Point(12, 96);
             this.label2.Size = new System.Drawing.Size(100, 16);
             this.label2.Text = "Port Number";
             // 
             // label1
             // 
-            this.label1.Font = new System.Drawing.Font("Times New Roman", (float)9, System.Drawing.FontStyle.Regular);
+            this.label1.Font = new System.Drawing.Font("Times New Roman", 9F, System.Drawing.FontStyle.Regular);
             this.label1.Location = new System.Drawing.Point(12, 56);
             this.label1.Size = new System.Drawing.Size(100, 16);
             this.label1.Text = "Server Name";
@@ -101,14 +101,14 @@ namespace Com.Beltetro.RD.TotalInput
             // 
             // Cancel
             // 
-            this.Cancel.Font = new System.Drawing.Font("Times New Roman", (float)10, System.Drawing.FontStyle.Regular);
+            this.Cancel.Font = new System.Drawing.Font("Times New Roman", 10F, System.Drawing.FontStyle.Regular);
             this.Cancel.Location = new System.Drawing.Point(136, 156);
             this.Cancel.Text = "Cancel";
             this.Cancel.Click += new System.EventHandler(this.Cancel_Click);
             // 
             // Ok
             // 
-            this.Ok.Font = new System.Drawing.Font("Times New Roman", (float)10, System.Drawing.FontStyle.Regular);
+            this.Ok.Font = new System.Drawing.Font("Times New Roman", 10F, System.Drawing.FontStyle.Regular);
             this.Ok.Location = new System.Drawing.Point(12, 156);
             this.Ok.Text = "OK";
             this.Ok.Click += new System.EventHandler(this.Ok_Click);
